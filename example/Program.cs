@@ -29,31 +29,22 @@ public static class Program
         }
     }
 
-    /// <summary>Carries out one command; false when it is not known.</summary>
+    // Carries out one command; false when it is not known.
     public static bool Run(string command, string[] args) {
         string arg = string.Join(' ', args);
         switch (command) {
             case "look" when args.Length == 2:
                 Input.mouseDelta = new Vector2(float.Parse(args[0]), float.Parse(args[1]));
-                Engine.Step(Step);
-                return true;
-            case "press" when args.Length == 1:
+                break;
+            case "press" or "hold" when args.Length == 1:
                 Input.Press(arg);
-                Engine.Step(Step);
-                Input.Release(arg);
-                return true;
-            case "hold" when args.Length == 1:
-                Input.Press(arg);
-                Engine.Step(Step);
-                return true;
+                break;
             case "release" when args.Length == 1:
                 Input.Release(arg);
-                Engine.Step(Step);
-                return true;
+                break;
             case "key" when arg == "Escape":
                 Input.PressKey(KeyCode.Escape);
-                Engine.Step(Step);
-                return true;
+                break;
             case "wait" when args.Length == 1:
                 Wait(float.Parse(arg));
                 return true;
@@ -63,8 +54,12 @@ public static class Program
                 return true;
             case "show":
                 return true;
+            default:
+                return false;
         }
-        return false;
+        Engine.Step(Step);
+        if (command == "press") Input.Release(arg);
+        return true;
     }
 
     public static void Wait(float seconds) {
@@ -79,7 +74,7 @@ public static class Program
         var lines = new List<string> {
             $"screen: title \"{ui.Title.text}\" alpha {ui.Title.color.a:F2}, black fade {ui.Fade.color.a:F2}",
             $"crosshair: {cross.sprite?.name} {cross.rectTransform.sizeDelta.x}x{cross.rectTransform.sizeDelta.y}{(cross.color.a == 0 ? " (hidden)" : "")}",
-            $"view: field of view {Camera.main.fieldOfView:F1}, zoom bar {ui.ZoomBar.fillAmount:F2}, facing {CameraController.Instance.transform.forward}",
+            $"view: field of view {Camera.main.fieldOfView:F1}, zoom bar {ui.ZoomBar.fillAmount:F2}",
             ui.DialoguePanel.activeSelf ? $"dialogue: \"{ui.DialogueText.text}\" in {ui.DialogueText.font?.name}" : "dialogue: hidden",
             "sound: " + string.Join("; ", Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying)
                 .Select(s => $"{s.name} plays {s.clip.name} at {s.time:F2}s, volume {s.volume:F2}").DefaultIfEmpty("silence")),

@@ -84,7 +84,7 @@ public static class Scene
         Pickup("Pencil", new Vector3(0.3f, 0.82f, 0.6f), PlayerPickUp.Loca.Mouth);
         Pickup("Mug", new Vector3(0.6f, 0.86f, 0.7f), PlayerPickUp.Loca.Hand);
 
-        var lid = Thing("Lid", new Vector3(-0.9f, 0.86f, 0.75f), 0.2f).AddComponent<Rotate>();
+        var lid = Thing("Lid", new Vector3(-0.95f, 0.86f, 0.6f), 0.2f).AddComponent<Rotate>();
         (lid.targetRotation, lid.speed, lid.sounds) = (new Vector3(-80, 0, 0), 0.5f, new[] { Clip("creak", 0.5f) });
         lid.source = Source(lid.gameObject, null);
         var drawer = Thing("Drawer", new Vector3(0.6f, 0.65f, 0.42f), 0.2f).AddComponent<Slide>();
@@ -120,7 +120,6 @@ public static class Scene
         var comrade = prefab.AddComponent<Comrade>();
         comrade.BodyMesh = Obj("Body", new Vector3(0, 0.6f, 0), prefab.transform).AddComponent<MeshRenderer>();
         comrade.HeadMesh = Obj("Head", new Vector3(0, 1.5f, 0), prefab.transform).AddComponent<MeshRenderer>();
-        comrade.PhoneLoc = Obj("Phone", new Vector3(0.3f, 1.2f, 0), prefab.transform).transform;
         (data.MaleMaterial, data.FemaleMaterial) = (new Material { name = "male" }, new Material { name = "female" });
 
         foreach (Country c in Enum.GetValues<Country>()) {
@@ -144,7 +143,6 @@ public static class Scene
     static ComradeProfile Profile(string name, bool male, Color color, Country origin) => new ComradeProfile {
         name = name, male = male, color = color, _Origin = origin,
         LeadInHint = Line($"{name}: the weather turns", 2), MainHint = Line($"{name}: the parcel moves tonight", 3),
-        HintText = "the parcel moves tonight",
     };
 
     static Dialogue Line(string text, float seconds) => new Dialogue { clip = Clip(text, seconds), text = text };

@@ -2,11 +2,12 @@
  * The switchboard, and the part that hands the game data on. At start it spawns one comrade per
  * profile into a room, gives each line a profile and its country's font, and runs each call
  * through its stages: a random Hello and Introduction, the profile's LeadInHint and MainHint, then
- * a random FollowUp1, FollowUp2 and SignOff. Each stage lasts its clip's length while the comrade
- * stays at the phone. A line without a profile, or whose call has ended, carries the dead line.
- * AttachJackToLine and DetachJack move the jack between a line's pin and its rest.
+ * a random FollowUp1, FollowUp2 and SignOff. Each stage lasts its clip's length, and the comrade
+ * stays at the phone for the whole call. A line without a profile, or whose call has ended,
+ * carries the dead line. AttachJackToLine and DetachJack move the jack between a line's pin and its rest.
  */
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 
 public class SwitchBoard : MonoBehaviour
@@ -53,11 +54,11 @@ public class SwitchBoard : MonoBehaviour
             Pick(country.Hello), Pick(country.Introduction), profile.LeadInHint, profile.MainHint,
             Pick(country.FollowUp1), Pick(country.FollowUp2), Pick(country.SignOff)
         };
+        comrade.OnPhone(stages.Sum(stage => stage.clip.length));
         foreach (Dialogue stage in stages) {
             line.phoneLoop = stage.clip;
             line.lineLoop = stage.text;
             line.UpdatePhoneLoop();
-            comrade.OnPhone(stage.clip.length);
             yield return new WaitForSeconds(stage.clip.length);
         }
 
