@@ -389,8 +389,9 @@ public class BoxCollider : Collider
     public Vector3 size = Vector3.one;
 
     internal bool Overlaps(BoxCollider o) {
+        Vector3 gap = transform.position - o.transform.position, reach = Half() + o.Half();
         for (int i = 0; i < 3; i++)
-            if (Math.Abs(transform.position[i] - o.transform.position[i]) > Half()[i] + o.Half()[i]) return false;
+            if (Math.Abs(gap[i]) > reach[i]) return false;
         return true;
     }
 
