@@ -251,8 +251,9 @@ public class CameraController : MonoBehaviour
         }
 
         transform.localRotation = Quaternion.Slerp(transform.localRotation, tar, 1.0f);
-        // Rebuilds mouseLook from the final angles so that mouse look continues from this view.
-        mouseLook = new Vector3(transform.localEulerAngles.y, -transform.localEulerAngles.x, 0);
+        // Rebuilds mouseLook from the final angles, pitch within -180 to 180, so that mouse look
+        // continues from this view.
+        mouseLook = new Vector3(transform.localEulerAngles.y, Mathf.Repeat(180 - transform.localEulerAngles.x, 360) - 180, 0);
 
     }
 

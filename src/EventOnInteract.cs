@@ -49,13 +49,17 @@ public class EventOnInteract : Interactable
     }
 
     public void Play() {
-        if(sounds.Length > 0) {
+        if(source != null && sounds.Length > 0) {
             source.clip = sounds[Random.Range(0, sounds.Length)];
             
         }
-        source.Play();
+        if (source != null) {
+            source.Play();
+        }
     }
     public void Stop() {
-        source.Stop();
+        if (source != null) {
+            source.Stop();
+        }
     }
 }

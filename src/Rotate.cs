@@ -38,7 +38,7 @@ public class Rotate : Interactable
 
             // A random clip from sounds replaces source.clip when there are entries; otherwise the
             // clip already on source plays.
-            if(sounds.Length > 0) {
+            if(source != null && sounds.Length > 0) {
                 source.clip = sounds[Random.Range(0, sounds.Length)];
             }
 

@@ -30,13 +30,13 @@ public class Slide : Interactable
 
     public override void Interact() {
 
-        if (sounds.Length > 0) {
+        if (source != null && sounds.Length > 0) {
             source.clip = sounds[Random.Range(0, sounds.Length)];
 
         }
-       
+        if (source != null) {
             source.Play();
-        
+        }
 
         open = !open;
         LeanTween.moveLocal(target == null ? gameObject : target, open ? targetPostion : originalPosition, speed);

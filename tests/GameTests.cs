@@ -39,6 +39,9 @@ public class GameTests
     public void MouseTurnsTheViewAndPitchStopsAt80() {
         Do("look 10 200");
         Assert.Equal((10, 280), (Round(Cam.localEulerAngles.y), Round(Cam.localEulerAngles.x)));
+        GameObject.Find("Lamp").transform.position = new Vector3(0, 2.6f, 1);
+        Do("aim Lamp", "look 0 0");
+        Assert.Equal(315, Round(Cam.localEulerAngles.x));
     }
 
     [Fact]
@@ -141,6 +144,7 @@ public class GameTests
         Do("press Interact");
         Assert.Equal((1f, null), (Cross.color.a, Playing("Folder")));
         Get<EventOnInteract>("Folder").fireOnce = true;
+        Get<EventOnInteract>("Folder").source = null;
         Do("press Interact", "press Interact");
         Assert.Equal(0f, Cross.color.a);
     }
@@ -166,6 +170,7 @@ public class GameTests
         Do("aim Lid", "press Interact", "press Interact", "wait 0.5");
         var lid = Get<Rotate>("Lid");
         Assert.True(lid.transform.forward.y > 0.98f);
+        lid.source = null;
         Do("press Interact", "wait 0.6");
         Near(Vector3.forward, lid.transform.forward);
         lid.OneShot = true;
@@ -179,6 +184,7 @@ public class GameTests
         Assert.Equal("slide", Playing("Drawer"));
         Do("wait 0.4");
         Assert.Equal(0.1f, At("Drawer").z, 3);
+        Get<Slide>("Drawer").source = null;
         Do("aim Drawer", "press Interact", "wait 0.4");
         Assert.Equal(0.42f, At("Drawer").z, 3);
     }
