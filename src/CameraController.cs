@@ -50,7 +50,7 @@ public class CameraController : MonoBehaviour
     Ray ray;
     RaycastHit contact;
 
-    Interactable interactableGameObj;
+    Interactable interactable;
     int interactableLayer;
     public LayerMask rayLayers;
     public LayerMask ZoomHitLayers;
@@ -148,8 +148,8 @@ public class CameraController : MonoBehaviour
                 GameObject gameObj = contact.transform.gameObject;
 
                 if (gameObj.layer == interactableLayer) {
-                    interactableGameObj = gameObj.GetComponent<Interactable>();
-                    interactableGameObj.Interact();
+                    interactable = gameObj.GetComponent<Interactable>();
+                    interactable.Interact();
                     Crosshair.Instance.SwitchTo(true,true);
                 }
 
