@@ -330,7 +330,6 @@ public struct Ray
 public struct RaycastHit
 {
     public Transform transform;
-    public Vector3 point;
     public float distance;
 }
 
@@ -356,7 +355,7 @@ public static class Physics
                 far = Math.Min(far, Math.Max(a, b));
             }
             if (near < 0 || near > far || near > maxDistance || found && near >= hit.distance) continue;
-            hit = new RaycastHit { transform = t, distance = near, point = ray.origin + ray.direction * near };
+            hit = new RaycastHit { transform = t, distance = near };
             found = true;
         }
         return found;
